@@ -2,27 +2,8 @@ using System.Text;
 using System.Data;
 using System.Data.SqlClient;
 using Kingdee.ERP.BI.Common;
-using Kingdee.ERP.BI.ExceptionCommon;
-using Kingdee.ERP.BI.CommonUtil.LogStore;
 using Kingdee.ERP.BI.Data;
 using Kingdee.ERP.BI.MC.DataAccess;
-using Kingdee.ERP.BI.MC.BusinessModel;
-using Kingdee.ERP.BI.MC.DataAccess.Migrate;
-using Kingdee.ERP.BI.CommonUtil.DeleteOperation;
-using Kingdee.ERP.BI.MC.BusinessModel.Quota;
-using Kingdee.ERP.BI.MC.DDLProvider;
-using Kingdee.ERP.BI.MC.DataAccess.Quota;
-using Kingdee.ERP.BI.Common.Query;
-using Kingdee.ERP.BI.MC.DBInit;
-using Kingdee.ERP.BI.ExceptionCommon.BusinessModel;
-using Kingdee.ERP.BI.MC.BusinessModel.Data;
-using Kingdee.ERP.BI.CommonUtil.CommonSql;
-using Kingdee.ERP.BI.MC.DataAccess.Report;
-using Kingdee.ERP.BI.MC.BusinessModel.QueryTable;
-using Kingdee.ERP.BI.ExceptionCommon.Wizard;
-using Kingdee.ERP.BI.MC.BusinessModel.Report;
-using Kingdee.ERP.BI.ExceptionCommon.BaseInfo;
-using Kingdee.ERP.BI.CommonUtil;
 
 
 namespace Kingdee.ERP.BI.MC.BusinessRules

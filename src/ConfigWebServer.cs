@@ -1,7 +1,4 @@
 using System;
-using System.EnterpriseServices;
-using Kingdee.ERP.BI.ExceptionCommon;
-using Kingdee.ERP.BI.CommonUtil.LogStore;
 using System.IO;
 using Kingdee.ERP.BI.MC.SystemFramework;
 

@@ -1,13 +1,9 @@
 using System;
-using System.EnterpriseServices;
 using System.Runtime.Remoting;
 using System.Data;
 using Kingdee.ERP.BI.Common;
-using Kingdee.ERP.BI.ExceptionCommon;
-using Kingdee.ERP.BI.CommonUtil.LogStore;
 using Kingdee.ERP.BI.Data;
 using Kingdee.ERP.BI.MC.DataAccess;
-using Kingdee.ERP.BI.MC.BusinessModel;
 using System.IO;
 using Kingdee.ERP.BI.MC.SystemFramework;
 

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Collections;
 using Kingdee.ERP.BI.Common;
-using Kingdee.ERP.BI.ExceptionCommon;
 using Kingdee.ERP.BI.MC.DataAccess;
 
 namespace Kingdee.ERP.BI.MC.BusinessRules

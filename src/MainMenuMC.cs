@@ -4,7 +4,6 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 
     using System;
     using System.Data;
-    using System.EnterpriseServices;
     using Kingdee.ERP.BI.Common;
     using Kingdee.ERP.BI.Data;
     using Kingdee.ERP.BI.MC.DataAccess;

@@ -2,7 +2,6 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using System.EnterpriseServices;
 using Kingdee.ERP.BI.MC.DataAccess;
 using Kingdee.ERP.BI.Common;
 using Kingdee.ERP.BI.Data;

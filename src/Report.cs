@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using Kingdee.ERP.BI.Data;
-using Kingdee.ERP.BI.Data.OLAPExcuting;
 using Kingdee.ERP.BI.Common;
 
 namespace Kingdee.ERP.BI.MC.BusinessRules

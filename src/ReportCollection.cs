@@ -3,7 +3,6 @@ using System.Collections;
 using System.Data;
 using System.Data.SqlClient;
 using Kingdee.ERP.BI.Data;
-using Kingdee.ERP.BI.Data.OLAPExcuting;
 using Kingdee.ERP.BI.Common;
 
 

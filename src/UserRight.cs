@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.EnterpriseServices;
 
 using Kingdee.ERP.BI.Common;
 using Kingdee.ERP.BI.Data;

@@ -1,0 +1,15 @@
+create table t_ConfigureInfo (FID int not null primary key, FKey nvarchar(255) null, FValue nvarchar(1000) null);
+create table t_MainMenuMC (FID int not null primary key, FText nvarchar(200) null, FPageID int null, FNumber nvarchar(100) null, FTag nvarchar(255) null, FURL nvarchar(500) null, FIsPivotTable bit null, FParentID int null, FLevel int null, FEnable bit null, FIsDetail bit null, FIsDefined bit null);
+create table t_Page (FID int not null primary key, FName nvarchar(255) null, FDescription nvarchar(1000) null);
+create table t_PivotTableClass (FID int not null primary key, FType smallint null, FName nvarchar(255) null, FNote nvarchar(1000) null);
+create table t_PivotTable (FID int not null primary key, FName nvarchar(255) null, FNote nvarchar(1000) null, FClassID int null, FFileName nvarchar(500) null);
+create table t_PivotTableDetail (FID int not null primary key, FLevel smallint null, FValue nvarchar(1000) null, FType nvarchar(50) null, FName nvarchar(255) null, FDataType nvarchar(50) null, FPivotID int null);
+create table t_ReportArea (FID int not null primary key, FName nvarchar(255) null, FParentControl nvarchar(255) null, FStyle nvarchar(1000) null, FPageID int null);
+create table t_Report (FID int not null primary key, FType smallint null, FChartSeriesColumns nvarchar(1000) null, FName nvarchar(255) null, FFormat nvarchar(1000) null, FStyle nvarchar(1000) null, FDataSource nvarchar(4000) null, FReportAreaID int null, FFilterAreaID int null);
+create table t_ReportFilter (FFilter_id int not null primary key, FDefaultValue nvarchar(255) null, FDataSource nvarchar(4000) null, FTextField nvarchar(255) null, FValueField nvarchar(255) null, FFilter_Name nvarchar(255) null, FTitle nvarchar(255) null, FInputType nvarchar(50) null);
+create table t_ReportAreaFilter (FReportAreaID int not null, FFilter_id int not null, primary key (FReportAreaID, FFilter_id));
+create table t_SQLDescription (FID int not null primary key, FSQLName nvarchar(255) null, FFactName nvarchar(4000) null);
+create table t_User (FID int not null primary key, FName nvarchar(255) null, FPassword nvarchar(255) null, FDescription nvarchar(1000) null);
+create table t_UserRight (FID int not null primary key, FUserID int null, FMainMenuMCID int null);
+create table t_CubeClass (FCubeClassID int identity(1,1) primary key, FName nvarchar(255) null, FType int null, FNote nvarchar(1000) null);
+create table T_ReportItemDescription (FRptName_id int not null, ItemName nvarchar(50) not null, ItemDescription nvarchar(255) null);
