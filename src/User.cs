@@ -292,6 +292,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 
             row["FName"] = DbUtils.GetNullValue(Name);
             row["FPassword"] = DbUtils.GetNullValue(Password);
+            row["FDescription"] = DbUtils.GetNullValue(Description);
             row["FID"] = DbUtils.GetNullValue(ID);
         }
 

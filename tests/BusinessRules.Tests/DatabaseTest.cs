@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using Kingdee.ERP.BI.Common;
 using Kingdee.ERP.BI.Data;
@@ -40,6 +41,14 @@ namespace BusinessRules.Tests
         protected int Rows(string table)
         {
             return CommonClass.GetDataTable(Info, "select * from " + table).Rows.Count;
+        }
+
+        /// <summary>
+        /// The one row of a table.
+        /// </summary>
+        protected static DataRow Single(DataTable table)
+        {
+            return (DataRow)Assert.Single(table.Rows);
         }
 
         public void Dispose()
