@@ -25,7 +25,7 @@ namespace Kingdee.ERP.BI.MC.DataAccess
         /// </summary>
         public static DataTable GetPageInfo(BIConnectionInfo connectionInfo, int pageID)
         {
-            return Select(connectionInfo, "select r.* from [t_Report] r inner join [t_ReportArea] a on r.[FReportAreaID] = a.[FID] where a.[FPageID] = @p0 order by r.[FID]", pageID);
+            return Select(connectionInfo, PageReportsSql + " order by r.[FID]", pageID);
         }
 
         /// <summary>
@@ -33,7 +33,9 @@ namespace Kingdee.ERP.BI.MC.DataAccess
         /// </summary>
         public static DataTable GetPivotTablesReports(BIConnectionInfo connectionInfo, int pageID)
         {
-            return Select(connectionInfo, "select r.* from [t_Report] r inner join [t_ReportArea] a on r.[FReportAreaID] = a.[FID] where a.[FPageID] = @p0 and r.[FType] = 1 order by r.[FID]", pageID);
+            return Select(connectionInfo, PageReportsSql + " and r.[FType] = 1 order by r.[FID]", pageID);
         }
+
+        private const string PageReportsSql = "select r.* from [t_Report] r inner join [t_ReportArea] a on r.[FReportAreaID] = a.[FID] where a.[FPageID] = @p0";
     }
 }

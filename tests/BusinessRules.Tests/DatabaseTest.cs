@@ -44,6 +44,17 @@ namespace BusinessRules.Tests
         }
 
         /// <summary>
+        /// Gives the user a right on the menu.
+        /// </summary>
+        protected void Grant(int userID, int menuID)
+        {
+            UserRight right = new UserRight();
+            right.UserID = userID;
+            right.MainMenuMCID = menuID;
+            right.Save(Info);
+        }
+
+        /// <summary>
         /// The one row of a table.
         /// </summary>
         protected static DataRow Single(DataTable table)

@@ -20,14 +20,6 @@ namespace BusinessRules.Tests
             return menu;
         }
 
-        private void Grant(int userID, int menuID)
-        {
-            UserRight right = new UserRight();
-            right.UserID = userID;
-            right.MainMenuMCID = menuID;
-            right.Save(Info);
-        }
-
         [Fact]
         public void TreeIsSavedAndSiblingTextsMustDiffer()
         {

@@ -74,6 +74,8 @@ namespace BusinessRules.Tests
             Assert.True(pivots.SavePivotTable(Info, "update t_PivotTable set FFileName = 'other.xml'"));
             Assert.Equal("other.xml", new PivotTable(Info, other.ID).FileName);
             Assert.False(pivots.SavePivotTable(Info, "update t_Missing set FName = ''"));
+            new PivotTable(Info, other.ID).Delete(Info);
+            Assert.Equal(0, Rows("t_PivotTable"));
         }
 
         [Fact]

@@ -16,14 +16,6 @@ namespace BusinessRules.Tests
             return user;
         }
 
-        private void Grant(int userID, int menuID)
-        {
-            UserRight right = new UserRight();
-            right.UserID = userID;
-            right.MainMenuMCID = menuID;
-            right.Save(Info);
-        }
-
         [Fact]
         public void PasswordIsKeptAsMD5AndChecked()
         {
