@@ -80,7 +80,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
                     string str;
                     while ((str = reader.ReadLine()) != null)
                     {
-                        strSql = strSql + str;
+                        strSql = strSql + (strSql.Length > 0 ? Environment.NewLine : "") + str;
                     }
                 }
             }

@@ -97,12 +97,25 @@ namespace Kingdee.ERP.BI.MC.DataAccess
         }
 
         /// <summary>
-        /// 删除透视表及其细目
+        /// 删除透视表及其细目 in one transaction: true when it ran, false when it failed
         /// </summary>
         public static bool DeletePivotTable(BIConnectionInfo connectionInfo, int id)
         {
-            Execute(connectionInfo, "delete from [t_PivotTableDetail] where [FPivotID] = @p0", id);
-            Execute(connectionInfo, "delete from [t_PivotTable] where [FID] = @p0", id);
+            try
+            {
+                RunInTransaction transaction = new RunInTransaction();
+                transaction.Run(delegate(BIConnectionInfo connInfo)
+                {
+                    Execute(connInfo, "delete from [t_PivotTableDetail] where [FPivotID] = @p0", id);
+                    Execute(connInfo, "delete from [t_PivotTable] where [FID] = @p0", id);
+                }, connectionInfo);
+                transaction.Dispose();
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.Write(ex.Message);
+                return false;
+            }
             return true;
         }
     }

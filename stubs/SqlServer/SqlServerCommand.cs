@@ -1,10 +1,13 @@
 // Stand-in for a SQL Server command: runs on SQLite, after turning the T-SQL forms that SQLite
-// lacks into SQLite's: "SET ROWCOUNT n ... SET ROWCOUNT 0" into a row limit, an "int
-// identity(s,i)" column into SQLite's own row key, and sys.databases into the databases the
-// connection really holds.
+// lacks into SQLite's: "SET ROWCOUNT n ... SET ROWCOUNT 0" (the inner query may end in ";") into
+// a row limit, an "int identity(s,i)" column into SQLite's own row key, and sys.databases into the
+// server's databases: on the stand-in a server is the folder that holds the connection's file, and
+// its databases are the files there with that file's extension, each named without the extension.
 using System.Data;
 using System.Data.Common;
 using System.Data.SQLite;
+using System.IO;
+using System.Text.Json;
 using System.Text.RegularExpressions;
 
 namespace SqlServer
@@ -14,7 +17,7 @@ namespace SqlServer
     /// </summary>
     public class SqlServerCommand : DbCommand
     {
-        private static readonly Regex RowCount = new Regex(@"^\s*set\s+rowcount\s+(\d+)\s+(.*?)\s*set\s+rowcount\s+0\s*;?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        private static readonly Regex RowCount = new Regex(@"^\s*set\s+rowcount\s+(\d+)\s+(.*?)\s*;?\s*set\s+rowcount\s+0\s*;?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
         private static readonly Regex Identity = new Regex(@"\bint\s+identity\s*\(\s*\d+\s*,\s*\d+\s*\)", RegexOptions.IgnoreCase);
         private static readonly Regex Databases = new Regex(@"\bsys\.databases\b", RegexOptions.IgnoreCase);
 
@@ -36,11 +39,30 @@ namespace SqlServer
             set { _inner.CommandText = Translate(value); }
         }
 
-        private static string Translate(string sql)
+        private string Translate(string sql)
         {
             sql = RowCount.Replace(sql, "select * from ($2) limit $1");
             sql = Identity.Replace(sql, "integer");
-            return Databases.Replace(sql, "pragma_database_list");
+            if (Databases.IsMatch(sql))
+            {
+                _inner.Parameters.AddWithValue("@sys_databases", JsonSerializer.Serialize(DatabaseNames()));
+                sql = Databases.Replace(sql, "(select [value] as [name] from json_each(@sys_databases))");
+            }
+            return sql;
+        }
+
+        /// <summary>
+        /// The names of the database files beside the connection's file.
+        /// </summary>
+        private string[] DatabaseNames()
+        {
+            string file = Path.GetFullPath(new SQLiteConnectionStringBuilder(_connection.ConnectionString).DataSource);
+            string[] files = Directory.GetFiles(Path.GetDirectoryName(file), "*" + Path.GetExtension(file));
+            for (int i = 0; i < files.Length; i++)
+            {
+                files[i] = Path.GetFileNameWithoutExtension(files[i]);
+            }
+            return files;
         }
 
         public override int CommandTimeout

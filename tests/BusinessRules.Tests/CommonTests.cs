@@ -1,5 +1,7 @@
+using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using Kingdee.ERP.BI.Data;
 using Kingdee.ERP.BI.MC.BusinessRules;
 using Xunit;
@@ -47,12 +49,15 @@ namespace BusinessRules.Tests
             string sql = "select a.FRptName_id from T_ReportItemDescription a, T_ReportItemDescription b, T_ReportItemDescription c";
             Assert.Equal(1000, model.GetRecordList(ConnectionString, sql).Rows.Count);
             Assert.Single(model.GetOneRecordList(ConnectionString, sql).Rows);
+            Assert.Equal(11, model.GetRecordList(ConnectionString, "select * from T_ReportItemDescription;").Rows.Count);
 
             string file = Path.GetTempFileName();
             string text;
+            sql = "select FRptName_id, count(*) n" + Environment.NewLine + "from T_ReportItemDescription group by FRptName_id";
             Assert.Equal("OK", model.SaveSqlFile(file, sql));
             Assert.Equal("OK", model.OpenSqlFile(file, out text));
             Assert.Equal(sql, text);
+            Assert.Equal(11, model.GetRecordList(ConnectionString, text).Rows.Count);
             File.Delete(file);
             Assert.Contains("x.sql", model.OpenSqlFile(Path.Combine(Path.GetTempPath(), "missing", "x.sql"), out text));
         }
@@ -67,7 +72,12 @@ namespace BusinessRules.Tests
             Assert.Equal("2,0101,Bank,2,1;3,0102,Safe,2,1", common.GetF7DataSource(Info, 1, "t_Item"));
             Assert.Equal("", common.GetF7DataSource(Info, 2, "t_Item"));
 
-            Assert.Equal("main", Single(common.GetDataBaseList(Info))["name"]);
+            string beside = Path.Combine(Path.GetTempPath(), "business-rules-beside.db");
+            DbUtils.RunCommand("Data Source=" + beside, "create table t (a int)");
+            DataTable databases = common.GetDataBaseList(Info);
+            File.Delete(beside);
+            Assert.Contains(databases.Rows.Cast<DataRow>(), row => (string)row["name"] == "business-rules-beside");
+            Assert.Contains(databases.Rows.Cast<DataRow>(), row => (string)row["name"] == Path.GetFileNameWithoutExtension(ConnectionString));
 
             Assert.Equal("", common.GetReportingCurrencyName(Info));
             ConfigureInfo currency = new ConfigureInfo();
