@@ -10,8 +10,6 @@ namespace BusinessRules.Tests
 {
     public class CommonTests : DatabaseTest
     {
-        private const string BadConnection = "Data Source=/no/such/folder/x.db";
-
         [Fact]
         public void CubeClassesAreAddedFoundReadAndUpdated()
         {

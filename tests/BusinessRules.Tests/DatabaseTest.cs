@@ -17,6 +17,7 @@ namespace BusinessRules.Tests
     /// </summary>
     public abstract class DatabaseTest : IDisposable
     {
+        protected const string BadConnection = "Data Source=/no/such/folder/x.db";
         private readonly string _file;
         protected readonly BIConnectionInfo Info;
 

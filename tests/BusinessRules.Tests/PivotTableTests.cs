@@ -68,7 +68,7 @@ namespace BusinessRules.Tests
             detail.PivotID = north.ID;
             detail.Save(Info);
             Assert.True(PivotTableCollection.DeletePivotTable(Info, north.ID));
-            Assert.False(PivotTableCollection.DeletePivotTable(new BIConnectionInfo("Data Source=/no/such/folder/x.db"), other.ID));
+            Assert.False(PivotTableCollection.DeletePivotTable(new BIConnectionInfo(BadConnection), other.ID));
             Assert.Equal(0, Rows("t_PivotTableDetail"));
             Assert.Equal(other.ID, Single(PivotTableCollection.GetEntryDatas(Info))["FID"]);
 
