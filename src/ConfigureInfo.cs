@@ -17,12 +17,12 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
     {
         #region Construct
         /// <summary>
-        /// Holds the loaded row, so an update writes back into the same DataTable it came from.
+        /// Holds the loaded or inserted row, so an update writes back into the same DataTable it came from.
         /// </summary>
         private DataRow _valueCache;
         /// <summary>
-        /// True only for an instance built by the parameterless constructor; Save uses it to choose
-        /// insert over update.
+        /// True for an instance built by the parameterless constructor until it is inserted; Save
+        /// uses it to choose insert over update.
         /// </summary>
         private bool _isNullInstance;
         /// <summary>
@@ -178,8 +178,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
         /// <param name="connectionInfo"></param>
         public void SaveWithTrans(BIConnectionInfo connectionInfo)
         {
-            // Unlike the parameterless overload, this path skips Check, so length limits are not
-            // enforced here.
+            Check();
             RunInTransaction op = new RunInTransaction();
             RunInTransactionWithConnInfoDelegate run;
             if (_isNullInstance)
@@ -257,6 +256,8 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
             // The new key is read from the shared Instance right after Save, so no other save may
             // run on it in between.
             this.ID = ConfigureInfoDB.Instance.CurrentKeyValue;
+            _valueCache = row;
+            _isNullInstance = false;
         }
 
         private void DoUpdate()
@@ -334,9 +335,8 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 
         private void WriteBinary(string strInfo)
         {
-            // Writes under the Windows system folder, while ReadBinary reads under
-            // KDCommon.GetKDSystemPath(); the two match only if those paths are the same.
-            string mycDocurmentsPath = Environment.GetFolderPath(Environment.SpecialFolder.System);
+            // Writes under KDCommon.GetKDSystemPath(), where ReadBinary reads.
+            string mycDocurmentsPath = KDCommon.GetKDSystemPath();
             string path = mycDocurmentsPath + "\\ConfigureInfo.data";
 
             FileStream fileStream = null;
@@ -371,9 +371,15 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 
             FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read);
             BinaryReader m_BinaryReader = new BinaryReader(fileStream);
-            strInfo = m_BinaryReader.ReadString();
-            m_BinaryReader.Close();
-            fileStream.Close();
+            try
+            {
+                strInfo = m_BinaryReader.ReadString();
+            }
+            finally
+            {
+                m_BinaryReader.Close();
+                fileStream.Close();
+            }
 
             return strInfo;
         }

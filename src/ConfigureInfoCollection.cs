@@ -19,16 +19,21 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
                 throw new ArgumentNullException("datareader");
             }
             _arrayList = new ArrayList();
-            while (datareader.Read())
+            try
             {
-                // The first column must be an int ID; each ID costs one more database query in the
-                // ConfigureInfo constructor.
-                int curKeyID = datareader.GetInt32(0);
+                while (datareader.Read())
+                {
+                    // The first column must be an int ID; each ID costs one more database query in the
+                    // ConfigureInfo constructor.
+                    int curKeyID = datareader.GetInt32(0);
 
-                this.Add(new ConfigureInfo(curKeyID));
+                    this.Add(new ConfigureInfo(curKeyID));
+                }
             }
-            // The reader is closed only when the loop ends normally; an exception leaves it open.
-            datareader.Close();
+            finally
+            {
+                datareader.Close();
+            }
         }
 
         public ConfigureInfoCollection()

@@ -273,7 +273,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
         {
             get
             {
-                if (ParentID > 0 && _connectionInfo != null)
+                if (ParentID > 0)
                 {
                     if (_parent == null)
                     {
@@ -316,7 +316,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 
 
 
-        private void Check()
+        private void Check(BIConnectionInfo connectionInfo)
         {
             //菜单名称必须在200字符内
             if (Text != null && Text.Length > 200)
@@ -329,7 +329,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
                 throw new Exception("网页地址不能超过500个字符！");
             }
             //同级菜单名不能相同
-            if (MainMenuMCDB.Instance.IsDuplicate(ConnectionInfo, Text, ID, ParentID))
+            if (MainMenuMCDB.Instance.IsDuplicate(connectionInfo, Text, ID, ParentID))
             {
                 throw new Exception("菜单名不能重复！");
             }
@@ -370,7 +370,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
         /// </summary>
         public void Save(BIConnectionInfo connectionInfo)
         {
-            Check();
+            Check(connectionInfo);
             if (_isNullInstance)
             {
                 this.DoInsert(connectionInfo);
@@ -401,6 +401,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
         /// </summary>
         public void SaveWithTrans()
         {
+            Check(null);
             RunInTransaction transaction = new RunInTransaction();
             RunInTransactionDelegate dele;
             if (_isNullInstance)
@@ -420,7 +421,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
         /// </summary>
         public void SaveWithTrans(BIConnectionInfo connectionInfo)
         {
-            Check();
+            Check(connectionInfo);
             RunInTransaction transaction = new RunInTransaction();
             RunInTransactionWithConnInfoDelegate dele;
             if (_isNullInstance)
@@ -440,6 +441,10 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
         /// </summary>
         public void Delete()
         {
+            if (this.IsDefined)
+            {
+                throw new Exception("系统预设菜单不允许删除！");
+            }
             RunInTransaction transaction = new RunInTransaction();
             RunInTransactionDelegate dele = new RunInTransactionDelegate(
                                                         this.DoDelete);
@@ -547,6 +552,8 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
             dt.Rows.Add(row);
             MainMenuMCDB.Instance.Save(connectionInfo,dt);
             this.ID = MainMenuMCDB.Instance.CurrentKeyValue;
+            _valueCache = row;
+            _isNullInstance = false;
             if (ParentID > 0)
             {
                 Parent.IsDetail = false;

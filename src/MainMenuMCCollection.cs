@@ -33,12 +33,18 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
                 throw new ArgumentNullException("datareader");
             }
             _arrayList = new ArrayList();
-            while (datareader.Read())
+            try
             {
-                int pId = datareader.GetInt32(0);
-                Add(new MainMenuMC(pId));
+                while (datareader.Read())
+                {
+                    int pId = datareader.GetInt32(0);
+                    Add(new MainMenuMC(pId));
+                }
             }
-            datareader.Close();
+            finally
+            {
+                datareader.Close();
+            }
         }
 
         public MainMenuMCCollection()
@@ -121,13 +127,13 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
                 try
                 {
                     _text = _dataView[i]["FText"].ToString();
-                    if (_text.Trim().Length > 1)
+                    if (_text.Trim().Length > 0)
                     {
                         _text = CovertToXmlTag(_text);
                     }
 
                     _url = _dataView[i]["FUrl"].ToString();
-                    if (_url.Trim().Length > 1)
+                    if (_url.Trim().Length > 0)
                     {
                         _url = CovertToXmlTag(_url);
                     }

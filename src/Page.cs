@@ -199,6 +199,8 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
             dataTable.Rows.Add(row);
             PageDB.Instance.Save(connectionInfo, dataTable);
             this.ID = PageDB.Instance.CurrentKeyValue;
+            _valueCache = row;
+            _isNullInstance = false;
         }
 
         private void DoUpdate()

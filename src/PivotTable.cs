@@ -215,6 +215,8 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 			dataTable.Rows.Add(row);
 			PivotTableDB.Instance.Save(connectionInfo,dataTable);
 			this.ID = PivotTableDB.Instance.CurrentKeyValue;
+			_valueCache = row;
+			_isNullInstance = false;
 		}
 
 		private void DoUpdate()

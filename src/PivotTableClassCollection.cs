@@ -28,12 +28,18 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 
 			this._arrayList = new ArrayList();
 
-			while(datareader.Read())
+			try
 			{
-				int id = datareader.GetInt32(0);
-				Add(new PivotTableClass(id));
+				while(datareader.Read())
+				{
+					int id = datareader.GetInt32(0);
+					Add(new PivotTableClass(id));
+				}
 			}
-			datareader.Close();
+			finally
+			{
+				datareader.Close();
+			}
 		}
 
 		/// <summary>

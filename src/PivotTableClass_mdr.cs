@@ -312,6 +312,8 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 			t.Rows.Add(row);
 			PivotTableClassDB.Instance.Save(connectionInfo, t);
 			this.ID = PivotTableClassDB.Instance.CurrentKeyValue;
+			this._valueCache = row;
+			this._isNullInstance = false;
 		}
 
 		/// <summary>

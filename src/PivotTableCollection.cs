@@ -26,12 +26,18 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 				throw new ArgumentNullException("datareader");
 			}
 			_arrayList = new ArrayList();
-			while (datareader.Read())
+			try
 			{
-				int FID = (Int32)datareader.GetInt32(0);
-				this.Add(new PivotTable(FID));
+				while (datareader.Read())
+				{
+					int FID = (Int32)datareader.GetInt32(0);
+					this.Add(new PivotTable(FID));
+				}
 			}
-			datareader.Close();
+			finally
+			{
+				datareader.Close();
+			}
 		}
 		
 		public PivotTableCollection()

@@ -363,6 +363,8 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 			t.Rows.Add(row);
 			PivotTableDetailDB.Instance.Save(connectionInfo, t);
 			this.ID = PivotTableDetailDB.Instance.CurrentKeyValue;
+			this._valueCache = row;
+			this._isNullInstance = false;
 		}
 
 		/// <summary>

@@ -7,8 +7,8 @@ using Kingdee.ERP.BI.Common;
 namespace Kingdee.ERP.BI.MC.BusinessRules
 {
 	/// <summary>
-	/// Business object for one report row. An instance built with no arguments inserts on save, and
-	/// any other constructor makes save update the loaded row.
+	/// Business object for one report row. An instance built with no arguments inserts on its first
+	/// save and updates the inserted row after it; any other constructor makes save update the loaded row.
 	/// </summary>
 	public class Report: System.MarshalByRefObject
 	{
@@ -252,6 +252,8 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 				// The stored key is read from the shared singleton, so it must be read right after
 				// this Save, before another insert runs.
 				ID = MC.DataAccess.ReportDB.Instance.CurrentKeyValue;
+				_valueCache = row;
+				_isNullInstance = false;
 			}
 			
 			private void DoUpdate()

@@ -7,8 +7,8 @@ using Kingdee.ERP.BI.Common;
 namespace Kingdee.ERP.BI.MC.BusinessRules
 {
 	/// <summary>
-	/// Business object for one report-area row. A parameterless instance inserts on save, and a
-	/// loaded one updates its cached row.
+	/// Business object for one report-area row. A parameterless instance inserts on its first save,
+	/// and a loaded or inserted one updates its cached row.
 	/// </summary>
 	public class ReportArea: System.MarshalByRefObject
 	{
@@ -208,6 +208,8 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 				// Reads the new key from shared singleton state, so it must come straight after
 				// this Save.
 				ID = MC.DataAccess.ReportAreaDB.Instance.CurrentKeyValue;
+				_valueCache = row;
+				_isNullInstance = false;
 			}
 			
 			private void DoUpdate()

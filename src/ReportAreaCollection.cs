@@ -24,13 +24,18 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
             _arrayList = new ArrayList();
             // Each row's column 0 is an area FID. Each area makes its own query, so reading N rows
             // runs N more lookups.
-            while (datareader.Read())
+            try
             {
-                int fid = datareader.GetInt32(0);
-                this.Add(new ReportArea(fid));
+                while (datareader.Read())
+                {
+                    int fid = datareader.GetInt32(0);
+                    this.Add(new ReportArea(fid));
+                }
             }
-            // Closed only after every area loads, and not closed if a constructor throws.
-            datareader.Close();    
+            finally
+            {
+                datareader.Close();
+            }
         }
         
         public ReportAreaCollection()

@@ -24,15 +24,19 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
             _arrayList = new ArrayList();
             // Builds one Report per row from the integer in column 0. Each constructor does its
             // own database lookup, so this makes N+1 queries.
-            while (datareader.Read())
+            try
             {
-                int fid = datareader.GetInt32(0);
-                // Uses the Report(int) constructor, so every load runs with null connection info.
-                this.Add(new Report(fid));
+                while (datareader.Read())
+                {
+                    int fid = datareader.GetInt32(0);
+                    // Uses the Report(int) constructor, so every load runs with null connection info.
+                    this.Add(new Report(fid));
+                }
             }
-            // The reader is closed here after the loop. It stays open if a Report constructor
-            // throws.
-            datareader.Close();    
+            finally
+            {
+                datareader.Close();
+            }
         }
         
         public ReportCollection()

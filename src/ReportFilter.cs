@@ -17,15 +17,14 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 	public class ReportFilter : MarshalByRefObject
 	{
 		/// <summary>
-		/// Backing row for an instance loaded from the database; DoUpdate writes fields back into
-		/// it and saves its whole table, so it is null for instances built with the parameterless
-		/// constructor.
+		/// Backing row for an instance loaded from or inserted into the database; DoUpdate writes
+		/// fields back into it and saves its whole table, so it is null for instances built with
+		/// the parameterless constructor until their first save.
 		/// </summary>
 		private DataRow _valueCache;
 		/// <summary>
-		/// True only for the parameterless constructor; Save and SaveWithTrans use it to pick
-		/// insert over update, and it stays true after a save, so saving the same instance again
-		/// inserts another row.
+		/// True for the parameterless constructor until the first save inserts the filter; Save and
+		/// SaveWithTrans use it to pick insert over update.
 		/// </summary>
 		private bool _isNullInstance;
 		private BIConnectionInfo _connectionInfo;
@@ -162,12 +161,12 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 						ht.Add(dt.Rows[i]["FSQLName"].ToString(), dt.Rows[i]["FFactName"].ToString());
 					}
 					
-					// The expanded text is written back into the field, so a later Save stores the
-					// expanded query rather than the placeholder form.
-					_datasource = KDCommon.ParseSQL(_datasource,ht,this._connectionInfo);
+					// The expanded text is only returned; the field keeps the placeholder form that
+					// Save stores.
+					string datasource = KDCommon.ParseSQL(_datasource,ht,this._connectionInfo);
 					// Fragments built by Refresh wrap column captions in brackets; this step
 					// removes every bracket in the query, not only those.
-					_datasource = _datasource.Replace("[","").Replace("]","");
+					return datasource.Replace("[","").Replace("]","");
                 }
 				return this._datasource;
 			}
@@ -356,6 +355,8 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 			// Picks up the key the data layer recorded for the last save; this relies on no other
 			// save going through the singleton in between.
 			this.Filter_id = ReportFilterDB.Instance.CurrentKeyValue;
+			this._valueCache = row;
+			this._isNullInstance = false;
 		}
 		private void DoUpdate()
 		{
@@ -364,7 +365,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 		
 		
 		/// <summary>
-		/// Only valid for loaded instances; with no backing row this throws from CopyTo.
+		/// Only valid for loaded or inserted instances; with no backing row this throws from CopyTo.
 		/// </summary>
 		private void DoUpdate(BIConnectionInfo connectionInfo)
 		{
@@ -382,7 +383,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 			ReportFilterDB.Instance.Delete(connectionInfo, this.Filter_id.ToString());
 		}
 		/// <summary>
-		/// Reading DataSource here may expand placeholders before the value is stored.
+		/// Stores the data source in its placeholder form.
 		/// </summary>
 		private void CopyTo(DataRow row)
 		{
@@ -391,7 +392,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 				throw new ArgumentNullException();
 			}
 			row["FDefaultValue"]=DbUtils.GetNullValue(this.DefaultValue);
-			row["FDataSource"]=DbUtils.GetNullValue(this.DataSource);
+			row["FDataSource"]=DbUtils.GetNullValue(this._datasource);
 			row["FTextField"]=DbUtils.GetNullValue(this.TextField);
 			row["FValueField"]=DbUtils.GetNullValue(this.ValueField);
 			row["FFilter_Name"]=DbUtils.GetNullValue(this.Filter_Name);
@@ -410,7 +411,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 		public DataTable GetDataSourceTable(BIConnectionInfo connectionInfo)
 		{
 			DataTable dt = null;
-			dt = ReportFilterDB.Instance.GetDataTable(connectionInfo,_datasource);
+			dt = ReportFilterDB.Instance.GetDataTable(connectionInfo,this.DataSource);
 			return dt;
 		}
 	}

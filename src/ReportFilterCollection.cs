@@ -31,12 +31,18 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 				throw new ArgumentNullException("datareader");
 			}
 			_arrayList = new System.Collections.ArrayList();
-			while (datareader.Read())
+			try
 			{
-				int FFilter_id = datareader.GetInt32(0); 
-				this.Add(new ReportFilter(FFilter_id));
+				while (datareader.Read())
+				{
+					int FFilter_id = datareader.GetInt32(0); 
+					this.Add(new ReportFilter(FFilter_id));
+				}
 			}
-            datareader.Close();
+			finally
+			{
+				datareader.Close();
+			}
 
 		}
 		public ReportFilterCollection()

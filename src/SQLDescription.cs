@@ -15,13 +15,13 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 	public class SQLDescription : MarshalByRefObject
 	{
 		/// <summary>
-		/// Backing row for a loaded fragment; DoUpdate saves its whole table, so it is null for new
-		/// instances.
+		/// Backing row for a loaded or inserted fragment; DoUpdate saves its whole table. It is null
+		/// for a new instance until its first Save.
 		/// </summary>
 		private DataRow _valueCache;
 		/// <summary>
-		/// True only for the parameterless constructor; Save inserts while it is true, and it is
-		/// never cleared, so a second Save inserts again.
+		/// True for the parameterless constructor until the first Save inserts the fragment; Save
+		/// inserts while it is true.
 		/// </summary>
 		private bool _isNullInstance;
 		private BIConnectionInfo _connectionInfo;
@@ -230,6 +230,8 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 
 			// Takes the key the data layer recorded for the most recent save.
 			this.ID = SQLDescriptionDB.Instance.CurrentKeyValue;
+			this._valueCache = row;
+			this._isNullInstance = false;
 		}
 		private void DoUpdate()
 		{
@@ -238,7 +240,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 		
 		
 		/// <summary>
-		/// Only for loaded instances; with no backing row CopyTo throws.
+		/// Only for loaded or inserted instances; with no backing row CopyTo throws.
 		/// </summary>
 		private void DoUpdate(BIConnectionInfo connectionInfo)
 		{

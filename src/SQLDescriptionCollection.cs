@@ -28,12 +28,18 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 				throw new ArgumentNullException("datareader");
 			}
 			_arrayList = new System.Collections.ArrayList();
-			while (datareader.Read())
+			try
 			{
-				int FID = datareader.GetInt32(0); 
-				this.Add(new SQLDescription(FID));
+				while (datareader.Read())
+				{
+					int FID = datareader.GetInt32(0); 
+					this.Add(new SQLDescription(FID));
+				}
 			}
-            datareader.Close();
+			finally
+			{
+				datareader.Close();
+			}
 
 		}
 		public SQLDescriptionCollection()

@@ -115,7 +115,6 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
         /// <param name="connectionInfo"></param>
         public void Save(BIConnectionInfo connectionInfo)
         {
-            Password = UserDB.MD5Encrypt(Password);
             if (_isNullInstance)
             {
                 DoInsert(connectionInfo);
@@ -256,6 +255,8 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
             dataTable.Rows.Add(dataRow);
             UserDB.Instance.Save(connectionInfo, dataTable);
             ID = UserDB.Instance.CurrentKeyValue;
+            _valueCache = dataRow;
+            _isNullInstance = false;
         }
 
         private void DoUpdate()
@@ -290,6 +291,11 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
                 throw new ArgumentNullException();
             }
 
+            //新密码加密; the stored hash is kept as it is
+            if (_valueCache == null || Password != DbUtils.GetStringValue(_valueCache["FPassword"]))
+            {
+                Password = UserDB.MD5Encrypt(Password);
+            }
             row["FName"] = DbUtils.GetNullValue(Name);
             row["FPassword"] = DbUtils.GetNullValue(Password);
             row["FDescription"] = DbUtils.GetNullValue(Description);

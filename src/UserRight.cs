@@ -248,6 +248,8 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
             dataTable.Rows.Add(dataRow);
             UserRightDB.Instance.Save(connectionInfo, dataTable);
             ID = UserRightDB.Instance.CurrentKeyValue;
+            _valueCache = dataRow;
+            _isNullInstance = false;
         }
 
         private void DoUpdate()

@@ -22,12 +22,18 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
             _arrayList = new ArrayList();
 
             int FID;
-            while (datareader.Read())
+            try
             {
-                FID = datareader.GetInt32(0);
-                Add(new UserRight(FID));
+                while (datareader.Read())
+                {
+                    FID = datareader.GetInt32(0);
+                    Add(new UserRight(FID));
+                }
             }
-            datareader.Close();
+            finally
+            {
+                datareader.Close();
+            }
         }
 
         public UserRightCollection()

@@ -15,6 +15,7 @@ namespace BusinessRules.Tests
             entry.Key = "ReportingCurrency";
             entry.Value = "RMB";
             entry.Save(Info);
+            entry.Save(Info);
             Assert.True(entry.ID > 0);
 
             ConfigureInfo loaded = new ConfigureInfo(Info, entry.ID);

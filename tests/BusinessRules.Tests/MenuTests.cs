@@ -1,5 +1,7 @@
 using System;
 using System.Data;
+using Kingdee.ERP.BI.Common;
+using Kingdee.ERP.BI.Data;
 using Kingdee.ERP.BI.MC.BusinessRules;
 using Xunit;
 
@@ -24,16 +26,24 @@ namespace BusinessRules.Tests
         public void TreeIsSavedAndSiblingTextsMustDiffer()
         {
             MainMenuMC top = NewMenu("Finance", "01", 0, true);
+            top.Save(Info);
             MainMenuMC child = NewMenu("Balance", "0101", top.ID, true);
             NewMenu("Profit", "0102", top.ID, true);
+            MainMenuMC cash = new MainMenuMC();
+            cash.Text = "Cash";
+            cash.ParentID = child.ID;
+            cash.Save();
             Assert.False(new MainMenuMC(Info, top.ID).IsDetail);
+            Assert.False(new MainMenuMC(Info, child.ID).IsDetail);
             Assert.Equal(top.ID, new MainMenuMC(Info, child.ID).ParentID);
 
+            DbUtils.DefaultConnectionInfo = new BIConnectionInfo(BadConnection);
             Exception duplicate = Assert.Throws<Exception>(() => NewMenu("Balance", "0103", top.ID, true));
             Assert.Equal("菜单名不能重复！", duplicate.Message);
+            DbUtils.DefaultConnectionInfo = Info;
             NewMenu("Balance", "02", 0, true);
             Assert.Throws<Exception>(() => NewMenu(new string('m', 201), "03", 0, true));
-            Assert.Equal(4, Rows("t_MainMenuMC"));
+            Assert.Equal(5, Rows("t_MainMenuMC"));
         }
 
         [Fact]

@@ -30,6 +30,7 @@ namespace BusinessRules.Tests
         {
             PivotTableClass sales = NewClass("Sales");
             PivotTableClass costs = NewClass("Costs");
+            sales.Save(Info);
             PivotTableClass loaded = new PivotTableClass(Info, sales.ID);
             Assert.Equal(2, loaded.Type);
             loaded.Note = "by region";
@@ -51,6 +52,7 @@ namespace BusinessRules.Tests
             PivotTableClass sales = NewClass("Sales");
             PivotTable north = NewPivotTable("North", sales.ID);
             PivotTable other = NewPivotTable("Other", 0);
+            north.Save(Info);
             PivotTable loaded = new PivotTable(Info, north.ID);
             loaded.Note = "quarterly";
             loaded.Save(Info);
@@ -88,6 +90,7 @@ namespace BusinessRules.Tests
             detail.Level = 3;
             detail.Type = "Data";
             detail.PivotID = 5;
+            detail.Save(Info);
             detail.Save(Info);
             PivotTableDetail loaded = new PivotTableDetail(Info, detail.ID);
             Assert.Equal(3, loaded.Level);

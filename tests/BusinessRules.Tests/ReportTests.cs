@@ -44,12 +44,13 @@ namespace BusinessRules.Tests
             return filter;
         }
 
-        private void NewFragment(string name, string text)
+        private SQLDescription NewFragment(string name, string text)
         {
             SQLDescription fragment = new SQLDescription();
             fragment.SQLName = name;
             fragment.FactName = text;
             fragment.Save(Info);
+            return fragment;
         }
 
         [Fact]
@@ -58,6 +59,9 @@ namespace BusinessRules.Tests
             Page page = NewPage("Sales");
             ReportArea area = NewArea(page.ID);
             Report report = NewReport(area.ID, 2, "select 1");
+            page.Save(Info);
+            area.Save(Info);
+            report.Save(Info);
 
             Page loadedPage = new Page(Info, page.ID);
             loadedPage.Description = "monthly";
@@ -115,9 +119,12 @@ namespace BusinessRules.Tests
         {
             NewFragment("Caption", "[Amount]");
             ReportFilter filter = NewFilter("Region", "select {Caption}, {Unknown} from t");
+            filter.Save(Info);
+            Assert.Equal("select {Caption}, {Unknown} from t", Single(ReportFilterCollection.GetEntryDatas(Info))["FDataSource"]);
             Assert.Equal("select Amount, {Unknown} from t", new ReportFilter(Info, filter.Filter_id).DataSource);
 
-            ReportFilter plain = NewFilter("Page", "select FName from t_Page");
+            NewFragment("Names", "[FName]");
+            ReportFilter plain = NewFilter("Page", "select {Names} from t_Page");
             NewPage("Sales");
             ReportFilter loaded = new ReportFilter(Info, plain.Filter_id);
             Assert.Equal("Sales", Single(loaded.GetDataSourceTable(Info))["FName"]);
@@ -131,7 +138,7 @@ namespace BusinessRules.Tests
         [Fact]
         public void FragmentsAreSavedUpdatedAndDeleted()
         {
-            NewFragment("Caption", "[Amount]");
+            NewFragment("Caption", "[Amount]").Save(Info);
             SQLDescription loaded = new SQLDescriptionCollection(SQLDescriptionCollection.GetEntryDatas(Info))[0];
             Assert.Equal("[Amount]", loaded.FactName);
             loaded = new SQLDescription(Info, loaded.ID);

@@ -20,8 +20,16 @@ namespace BusinessRules.Tests
         public void PasswordIsKeptAsMD5AndChecked()
         {
             User user = NewUser("alice", "abc");
+            user.Save(Info);
+            new User(Info, user.ID).Save(Info);
+            Assert.Equal(1, Rows("t_User"));
             Assert.Equal("900150983CD24FB0D6963F7D28E17F72", new User(Info, user.ID).Password);
             Assert.True(User.Check(Info, "alice", "abc"));
+            User carol = new User();
+            carol.Name = "carol";
+            carol.Password = "xyz";
+            carol.SaveWithTrans(Info);
+            Assert.True(User.Check(Info, "carol", "xyz"));
             Assert.False(User.Check(Info, "alice", "abd"));
             Assert.False(User.Check(Info, "nobody", "abc"));
             Assert.False(User.Check(Info, "", "abc"));
@@ -65,7 +73,12 @@ namespace BusinessRules.Tests
         {
             Grant(1, 10);
             Grant(1, 11);
-            Grant(2, 10);
+            UserRight right = new UserRight();
+            right.UserID = 2;
+            right.MainMenuMCID = 12;
+            right.Save(Info);
+            right.MainMenuMCID = 10;
+            right.Save(Info);
 
             DataTable rights = UserRightCollection.GetUserRightByUserID(Info, "1");
             Assert.Equal(2, rights.Rows.Count);
