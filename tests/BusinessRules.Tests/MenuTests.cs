@@ -1,7 +1,5 @@
 using System;
 using System.Data;
-using Kingdee.ERP.BI.Common;
-using Kingdee.ERP.BI.Data;
 using Kingdee.ERP.BI.MC.BusinessRules;
 using Xunit;
 
@@ -37,10 +35,8 @@ namespace BusinessRules.Tests
             Assert.False(new MainMenuMC(Info, child.ID).IsDetail);
             Assert.Equal(top.ID, new MainMenuMC(Info, child.ID).ParentID);
 
-            DbUtils.DefaultConnectionInfo = new BIConnectionInfo(BadConnection);
             Exception duplicate = Assert.Throws<Exception>(() => NewMenu("Balance", "0103", top.ID, true));
             Assert.Equal("菜单名不能重复！", duplicate.Message);
-            DbUtils.DefaultConnectionInfo = Info;
             NewMenu("Balance", "02", 0, true);
             Assert.Throws<Exception>(() => NewMenu(new string('m', 201), "03", 0, true));
             Assert.Equal(5, Rows("t_MainMenuMC"));
