@@ -336,8 +336,8 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
         private void WriteBinary(string strInfo)
         {
             // Writes under KDCommon.GetKDSystemPath(), where ReadBinary reads.
-            string mycDocurmentsPath = KDCommon.GetKDSystemPath();
-            string path = mycDocurmentsPath + "\\ConfigureInfo.data";
+            string kdPath = KDCommon.GetKDSystemPath();
+            string path = kdPath + "\\ConfigureInfo.data";
 
             FileStream fileStream = null;
             // OpenOrCreate keeps the old file length, so a shorter string leaves trailing bytes;

@@ -129,13 +129,13 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
                     _text = _dataView[i]["FText"].ToString();
                     if (_text.Trim().Length > 0)
                     {
-                        _text = CovertToXmlTag(_text);
+                        _text = EscapeXml(_text);
                     }
 
                     _url = _dataView[i]["FUrl"].ToString();
                     if (_url.Trim().Length > 0)
                     {
-                        _url = CovertToXmlTag(_url);
+                        _url = EscapeXml(_url);
                     }
                 }
                 catch
@@ -153,7 +153,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
             return _builder.ToString();
         }
 
-        private static string CovertToXmlTag(string sText)
+        private static string EscapeXml(string sText)
         {
             System.Text.StringBuilder builder = new StringBuilder(sText);
             builder = builder.Replace("&", "&amp;");

@@ -70,7 +70,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
         {
             
            
-                DataTable dt = MC.DataAccess.ReportAreaDB.Instance.GetGetFiltersOfRptArea(connectionInfo,RptAreaID);
+                DataTable dt = MC.DataAccess.ReportAreaDB.Instance.GetFiltersOfRptArea(connectionInfo,RptAreaID);
                 return dt;
             
         }
