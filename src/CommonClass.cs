@@ -96,8 +96,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
         /// <returns></returns>
         private string ConvertDataTableToString(DataTable dataTable)
         {
-            System.Text.StringBuilder sb = new System.Text.StringBuilder();
-            sb.Append("");
+            StringBuilder sb = new StringBuilder();
             DataRow dr = null;
             // A null or empty table gives an empty string, not null.
             if (dataTable != null && dataTable.Rows.Count > 0)

@@ -29,10 +29,9 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
             // back there.
             string path = kdPath + "\\ConfigureInfo.data";
 
-            FileStream fileStream = null;
             // OpenOrCreate does not truncate, so bytes past the new string can remain from a
             // longer earlier write.
-            fileStream = new FileStream(path, FileMode.OpenOrCreate);
+            FileStream fileStream = new FileStream(path, FileMode.OpenOrCreate);
 
             BinaryWriter m_BinaryWriter = new BinaryWriter(fileStream);
             m_BinaryWriter.Write(strInfo);

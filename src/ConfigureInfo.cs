@@ -312,7 +312,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
                 return 0;
             }
 
-            return ConfigureInfoDB.GetIDByKey(connectionInfo, key); ;
+            return ConfigureInfoDB.GetIDByKey(connectionInfo, key);
 
         }
         #endregion
@@ -339,10 +339,9 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
             string kdPath = KDCommon.GetKDSystemPath();
             string path = kdPath + "\\ConfigureInfo.data";
 
-            FileStream fileStream = null;
             // OpenOrCreate keeps the old file length, so a shorter string leaves trailing bytes;
             // ReadString still reads only the length-prefixed string.
-            fileStream = new FileStream(path, FileMode.OpenOrCreate);
+            FileStream fileStream = new FileStream(path, FileMode.OpenOrCreate);
 
             BinaryWriter m_BinaryWriter = new BinaryWriter(fileStream);
             // BinaryWriter writes a length prefix and UTF-8 text, which ReadBinary's ReadString

@@ -51,15 +51,12 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 
             // The list is presized to the row count, since each row adds exactly one item.
             _arrayList = new ArrayList(dataTable.Rows.Count);
+            for (int i = 0; i < dataTable.Rows.Count; i++)
             {
-                int currentKeyID;
-                for (int i = 0; i < dataTable.Rows.Count; i++)
-                {
-                    // The direct cast throws if the first column is not a boxed Int32, for example
-                    // a long or DBNull.
-                    currentKeyID = (int)(dataTable.Rows[i][0]);
-                    this.Add(new ConfigureInfo(currentKeyID));
-                }
+                // The direct cast throws if the first column is not a boxed Int32, for example
+                // a long or DBNull.
+                int currentKeyID = (int)dataTable.Rows[i][0];
+                this.Add(new ConfigureInfo(currentKeyID));
             }
         }
         #endregion

@@ -54,7 +54,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
                 // On error the name is reported as existing, so a failed lookup blocks an insert
                 // rather than allowing a duplicate.
                 Trace.Write(ex.Message);
-                return true; ;
+                return true;
             }
 
             if (dt.Rows.Count == 0)

@@ -182,8 +182,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
         /// <returns>菜单的xml字符串</returns>
         public static string GetMenuXml(BIConnectionInfo connInfo, string userId)
         {
-            string _result = CreateXml(connInfo, userId);
-            return _result;
+            return CreateXml(connInfo, userId);
         }
 
         /// <summary>

@@ -245,11 +245,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 
         public static DataTable GetPivotTablesReports(BIConnectionInfo connectionInfo, int page_id)
         {
-            DataTable dt = null;
-
-            dt = PageDB.GetPivotTablesReports(connectionInfo, page_id);
-
-            return (dt);
+            return PageDB.GetPivotTablesReports(connectionInfo, page_id);
         }
 
         #endregion

@@ -30,7 +30,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 			{
 				while (datareader.Read())
 				{
-					int FID = (Int32)datareader.GetInt32(0);
+					int FID = datareader.GetInt32(0);
 					this.Add(new Page(FID));
 				}
 			}

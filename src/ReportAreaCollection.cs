@@ -68,11 +68,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
         /// </summary>
         public static DataTable GetFiltersOfReportArea(BIConnectionInfo connectionInfo, int RptAreaID)
         {
-            
-           
-                DataTable dt = MC.DataAccess.ReportAreaDB.Instance.GetFiltersOfRptArea(connectionInfo,RptAreaID);
-                return dt;
-            
+            return MC.DataAccess.ReportAreaDB.Instance.GetFiltersOfRptArea(connectionInfo,RptAreaID);
         }
   
   

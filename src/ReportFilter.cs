@@ -65,7 +65,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 			this._isNullInstance = true;
 		}
 		
-		public ReportFilter(int FFilter_id) : this((BIConnectionInfo)null, FFilter_id)
+		public ReportFilter(int FFilter_id) : this(null, FFilter_id)
 		{
 		}
 		
@@ -410,9 +410,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 		/// <returns></returns>
 		public DataTable GetDataSourceTable(BIConnectionInfo connectionInfo)
 		{
-			DataTable dt = null;
-			dt = ReportFilterDB.Instance.GetDataTable(connectionInfo,this.DataSource);
-			return dt;
+			return ReportFilterDB.Instance.GetDataTable(connectionInfo,this.DataSource);
 		}
 	}
 }

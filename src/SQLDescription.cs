@@ -47,7 +47,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
 			this._isNullInstance = true;
 		}
 		
-		public SQLDescription(int FID) : this((BIConnectionInfo)null, FID)
+		public SQLDescription(int FID) : this(null, FID)
 		{
 		}
 		
