@@ -55,7 +55,7 @@ namespace Kingdee.ERP.BI.MC.BusinessRules
             {
                 // Column 0 must be a boxed Int32; DBNull or another numeric type fails the cast.
                 int fid = (int)dataTable.Rows[i][0];
-                // The Report Area (int) constructor uses null connection info whatever the table
+                // The ReportArea(int) constructor uses null connection info whatever the table
                 // came from.
                 this.Add(new ReportArea(fid));  
             }            
